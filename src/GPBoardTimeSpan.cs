@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Same numbers as GCBoardTimeSpan, so the two agree value for value.
+/// </summary>
+public enum GPBoardTimeSpan  {
+	
+	TODAY 		= 0, 
+	WEEK 		= 1, 
+	ALL_TIME 	= 2
+}

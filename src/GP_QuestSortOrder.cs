@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Explicit values 0 and 1; default reads recently updated first.
+/// </summary>
+public enum GP_QuestSortOrder  {
+    SORT_ORDER_RECENTLY_UPDATED_FIRST = 0,
+    SORT_ORDER_ENDING_SOON_FIRST = 1
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Starts at 1, so the default value 0 names no mode.
+/// </summary>
+public enum IOSDateTimePickerMode {
+
+	Time 			= 1,
+	Date 			= 2,
+	DateAndTime  	= 3,
+	CountdownTimer  = 4
+
+}
