@@ -67,7 +67,7 @@ public class GameState : MonoBehaviour
 	
 	void ActionConnectionResultReceived (GooglePlayConnectionResult result) 
 	{        
-		if(gameCenterAvailable == result.IsSuccess) {
+		if(gameCenterAvailable && result.IsSuccess) {
 			return;
 		}
 		
@@ -365,13 +365,13 @@ public class GameState : MonoBehaviour
 	public static bool	muteSounds
 	{
 		get { return This.info.GetBool ("mute_sounds"); }
-		set { This.info.SetBool ("mute_sounds", value); Music.muteSound = value; }
+		set { This.info.SetBool ("mute_sounds", value); Music.muteSound = value; This.info.Save(); }
 	}	
 	
 	public static bool	muteMusic
 	{
 		get { return This.info.GetBool ("mute_music"); }
-		set { This.info.SetBool ("mute_music", value); Music.muteMusic = value; }
+		set { This.info.SetBool ("mute_music", value); Music.muteMusic = value; This.info.Save(); }
 	}		
 		
 	public static bool	ads

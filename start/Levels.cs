@@ -82,7 +82,7 @@ public static class Levels
 
 	static void BuildMusic()
 	{
-		var music = Obj("Music", null).AddComponent<Music>();
+		var music = Obj("Sound", null).AddComponent<Music>();
 		music.music = Obj("MusicSource", music.transform).AddComponent<AudioSource>();
 		music.avatar = Obj("AvatarSource", music.transform).AddComponent<AudioSource>();
 		music.commonSource = Obj("CommonSource", music.transform).AddComponent<AudioSource>();
@@ -273,7 +273,7 @@ public static class Levels
 		generator.difficulty = new[]
 		{
 			new Generator.DifficultyLevel { name = "hard", priority = 5, count = 10, duration = 60f, sets = new[] { both }, collectableUpTimeMin = 2f, collectableUpTimeMax = 4f },
-			new Generator.DifficultyLevel { name = "easy", priority = 0, count = 4, duration = 15f, sets = new[] { slide }, collectableUpTimeMin = 2f, collectableUpTimeMax = 4f },
+			new Generator.DifficultyLevel { name = "easy", priority = 0, count = 4, duration = 15f, sets = new[] { slide }, collectableProbablity = 1f, collectableUpTimeMin = 1f, collectableUpTimeMax = 2f },
 			new Generator.DifficultyLevel { name = "medium", priority = 3, count = 6, duration = 30f, sets = new[] { slide, both }, collectableUpTimeMin = 2f, collectableUpTimeMax = 4f },
 		};
 	}
@@ -350,8 +350,8 @@ public static class Levels
 
 	static void BuildScenery(Transform rig)
 	{
-		var background = Obj("Background", null, 0f, 0f, 6f).AddComponent<BackgroundGenerator>();
-		background.prefabs = new[] { Segment("Rocks", 6f), Segment("Ice", 4f) };
+		var background = Obj("Background", null, 0f, -4f, 6f).AddComponent<BackgroundGenerator>();
+		background.prefabs = new[] { Segment("Rocks", 1.5f), Segment("Ice", 1f) };
 		background.useScale = true;
 		background.randomScaleMinMax = new Vector2(0.9f, 1.1f);
 		var water = Obj("Water", null, 0f, -2f, 0f).AddComponent<WaterGenerator>();

@@ -111,7 +111,7 @@ public static class Program
 				text.AppendLine(Place("jelly bros", go));
 			else if (avatar != null)
 				text.AppendLine(Place("jelly " + go.name + (avatar.showRoom ? "" : " (selected)") + (avatar.isDead ? " (dead)" : ""), go));
-			else if (go.GetComponent<Move>() != null)
+			else if (go.GetComponent<Collider>() != null && Move.FindMove(go) != null)
 				text.AppendLine(Place("platform " + go.name, go));
 			else if (go.GetComponent<Collectable>() != null)
 				text.AppendLine(Place("coin", go));

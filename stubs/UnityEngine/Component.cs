@@ -20,7 +20,7 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return go.particleSystem; } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 
-		internal virtual bool isEnabled { get { return true; } }
+		internal virtual bool switchedOn { get { return true; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
@@ -36,7 +36,7 @@ namespace UnityEngine
 	{
 		bool enabledSelf = true;
 
-		internal override bool isEnabled { get { return enabledSelf; } }
+		internal override bool switchedOn { get { return enabledSelf; } }
 
 		public bool enabled
 		{

@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public string name
 		{
-			get { return objectName; }
+			get { return this is Component c ? c.gameObject.name : objectName; }
 			set { objectName = value; }
 		}
 
