@@ -35,6 +35,13 @@ public sealed class Play : IDisposable
 
 	public void Wait(float seconds) { Host.Wait(seconds); }
 	public void Tap(float x = 0.5f) { Program.Run("tap " + x.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+	// Taps where the object shows across the screen (the jellies stand at mid height).
+	public void TapOn(float worldX)
+	{
+		float halfWidth = 14f * Mathf.Tan(30f * Mathf.Deg2Rad) * UnityEngine.Screen.width / UnityEngine.Screen.height;
+		Tap(0.5f + (worldX - Camera.main.transform.position.x) / (2f * halfWidth));
+	}
+
 	public void Click(string button) { Program.Run("click " + button); }
 
 	public string Label(string name) { return Host.Find(name).GetComponent<UILabel>().text; }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's physics: rigid bodies moved by velocity and gravity, colliders as
 // axis-aligned boxes (rotation ignored), bodies that use gravity pushed out of the others, and
-// the collision and trigger messages. Not a physics engine: just what the game's scripts rely on.
+// the collision and trigger messages. A body resting on another stops sliding (no friction model). Not a physics engine: just what the game's scripts rely on.
 using System;
 using System.Collections.Generic;
 
@@ -276,6 +276,15 @@ namespace UnityEngine
 			Move(body, dir, shared ? depth * 0.5f : depth);
 			if (shared)
 				Move(other, -dir, depth * 0.5f);
+			if (axis == 1 && side > 0f)
+				Stick(body, other);
+		}
+
+		// A jelly that lands on something stops sliding: it keeps only the support's own motion.
+		static void Stick(Rigidbody body, Rigidbody support)
+		{
+			Vector3 carried = support == null ? Vector3.zero : support.velocity;
+			body.velocity = new Vector3(carried.x, body.velocity.y, carried.z);
 		}
 
 		static void Move(Rigidbody body, Vector3 dir, float distance)
