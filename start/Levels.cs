@@ -334,7 +334,7 @@ public static class Levels
 	static GameObject Coin()
 	{
 		var coin = Obj("Coin", prefabs.transform);
-		Box(coin, new Vector3(0.6f, 0.6f, 0.6f), true);
+		Box(coin, new Vector3(1.2f, 0.6f, 1f), true);
 		Draw(coin);
 		coin.AddComponent<Collectable>().amount = 5;
 		return coin;

@@ -84,18 +84,12 @@ public sealed class Play : IDisposable
 		return newest;
 	}
 
-	// Starts a run from the menu and lets the first platform come.
-	public void StartRun()
-	{
-		Tap();
-		Wait(2.5f);
-	}
-
 	// Jumps when the newest platform is about to slide under the jelly; true when it landed there.
 	public bool JumpOnNext()
 	{
 		int score = Scores.current;
-		for (int i = 0; i < 600 && Platform() != null && Mathf.Abs(Platform().position.x - Jelly.transform.position.x) > 5.2f; i++)
+		float y = Jelly.transform.position.y;
+		for (int i = 0; i < 600 && (Platform() == null || Platform().position.y < y || Mathf.Abs(Platform().position.x - Jelly.transform.position.x) > 5.2f); i++)
 			Host.Frame();
 		Tap();
 		Wait(2f);
