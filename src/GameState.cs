@@ -98,8 +98,8 @@ public class GameState : MonoBehaviour
 	{
 		sessionsSinceStart = 0;
 		info = new GameInfo();
-		analytics = new Analytics();
 		info.Load();
+		analytics = new Analytics();
 		
 		Application.targetFrameRate = 60;
 		
