@@ -3,11 +3,6 @@ using Xunit;
 
 public class MenuTests
 {
-	static Play Returning()
-	{
-		return Play.With(info => info.SetInt("highscore", 3));
-	}
-
 	static void Restart(Play play, string button)
 	{
 		play.Click(button);
@@ -17,7 +12,7 @@ public class MenuTests
 	[Fact]
 	public void RestartReplaysAndRotatesTheLevelAfterRepeatedPlays()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Tap();
@@ -38,7 +33,7 @@ public class MenuTests
 	[Fact]
 	public void RestartInGameReloadsTheLevelIntoANewRun()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Tap();
@@ -55,7 +50,7 @@ public class MenuTests
 	[Fact]
 	public void HomeGoesBackToTheShowroom()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Tap();
@@ -72,7 +67,7 @@ public class MenuTests
 	[Fact]
 	public void ALevelPickedFromTheListLoadsIntoARun()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Click("SelectLevel");
@@ -91,7 +86,7 @@ public class MenuTests
 	[Fact]
 	public void LeaderboardsSignInThenShowTheBoard()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Click("Leaderboards");
@@ -108,7 +103,7 @@ public class MenuTests
 	[Fact]
 	public void ARefusedSignInTellsThePlayer()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			GooglePlayConnection.refuse = true;
@@ -123,7 +118,7 @@ public class MenuTests
 	[Fact]
 	public void RateOpensTheStorePage()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Click("Rate");
@@ -135,7 +130,7 @@ public class MenuTests
 	[Fact]
 	public void OpenStoreFallsBackToTheStoreLink()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			OpenStore.Open("42", false);

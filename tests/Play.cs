@@ -72,6 +72,21 @@ public sealed class Play : IDisposable
 		return new Play(folder);
 	}
 
+	// A returning player with a best score of 3.
+	public static Play Returning()
+	{
+		return With(info => info.SetInt("highscore", 3));
+	}
+
+	public void HeadStarts(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Click("HeadStart");
+			Wait(0.5f);
+		}
+	}
+
 	public Avatar Jelly { get { return Avatar.MainAvatar; } }
 
 	// The newest platform as it slides in.

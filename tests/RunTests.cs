@@ -88,11 +88,7 @@ public class RunTests
 			play.Tap();
 			Assert.True(play.Shows("HeadStart"));
 			Assert.Equal("3", play.Label("HeadStartCount"));
-			for (int i = 0; i < 4; i++)
-			{
-				play.Click("HeadStart");
-				play.Wait(0.5f);
-			}
+			play.HeadStarts(4);
 			Assert.True(play.Jelly.transform.position.y > 3f);
 			Assert.Equal(500 - 3 * 25, GameState.collectables);
 			for (int i = 0; i < 600 && Scores.current == 0; i++)

@@ -22,11 +22,7 @@ public class SceneryTests
 			GameObject firstStream = Named("Stream(Clone)").OrderBy(o => o.transform.position.z).First();
 			float background = Named("Rocks(Clone)").Concat(Named("Ice(Clone)")).Where(o => o.GetComponent<Renderer>().enabled).Max(o => o.transform.position.y);
 			play.Tap();
-			for (int i = 0; i < 3; i++)
-			{
-				play.Click("HeadStart");
-				play.Wait(0.5f);
-			}
+			play.HeadStarts(3);
 			play.Wait(8f);
 
 			Assert.True(firstStream == null);
@@ -50,11 +46,7 @@ public class GeneratorTests
 			Assert.Equal(new[] { "easy", "medium", "hard" }, Generator.difficulty.Select(d => d.name));
 
 			play.Tap();
-			for (int i = 0; i < 3; i++)
-			{
-				play.Click("HeadStart");
-				play.Wait(0.5f);
-			}
+			play.HeadStarts(3);
 			play.Wait(6f);
 			Assert.Equal(0, Generator.difficulty[0].count);
 			Assert.Equal(0, Generator.difficulty[1].count);

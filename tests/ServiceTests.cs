@@ -3,11 +3,6 @@ using Xunit;
 
 public class ServiceTests
 {
-	static Play Returning()
-	{
-		return Play.With(info => info.SetInt("highscore", 3));
-	}
-
 	static void DieAndRestart(Play play)
 	{
 		play.Die();
@@ -18,7 +13,7 @@ public class ServiceTests
 	[Fact]
 	public void RemovingAdsAnswersUnpaidAndTheAdsStay()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Click("NoAds");
@@ -34,7 +29,7 @@ public class ServiceTests
 	[Fact]
 	public void ABoughtRemoveAdsIsRestored()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			AndroidInAppPurchaseManager.instance.inventory.AddPurchase("jellyjump.removeads");
@@ -51,7 +46,7 @@ public class ServiceTests
 	[Fact]
 	public void AnInterstitialShowsEveryThirdRunAndABannerDuringEachRun()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Tap();
@@ -68,7 +63,7 @@ public class ServiceTests
 	[Fact]
 	public void AVideoOfferedAfterTheSecondRunPaysCoinsAndPutsOffTheInterstitial()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Tap();
@@ -129,7 +124,7 @@ public class ServiceTests
 	[Fact]
 	public void ShareSendsTheScoreWithTheScreenshotAndPreviewEnlargesIt()
 	{
-		using (var play = Returning())
+		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
 			play.Tap();

@@ -195,17 +195,20 @@ namespace UnityEngine
 					velocities[b] = b.velocity;
 				}
 			List<Collider> live = Live();
+			var bodies = new Dictionary<Collider, Rigidbody>();
+			foreach (Collider c in live)
+				bodies[c] = c.body;
 			foreach (Collider a in live)
 				foreach (Collider b in live)
-					if (a != b && !a.isTrigger && !b.isTrigger && a.body != null && a.body.useGravity && a.body != b.body)
-						Push(a, b);
+					if (a != b && !a.isTrigger && !b.isTrigger && bodies[a] != null && bodies[a].useGravity && bodies[a] != bodies[b])
+						Push(a, b, bodies[a], bodies[b]);
 			var now = new HashSet<(Collider, Collider)>();
 			var overlapping = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < live.Count; i++)
 				for (int j = i + 1; j < live.Count; j++)
 				{
 					Collider a = live[i], b = live[j];
-					Rigidbody ba = a.body, bb = b.body;
+					Rigidbody ba = bodies[a], bb = bodies[b];
 					if ((ba == null && bb == null) || ba == bb)
 						continue;
 					float gap = Gap(a, b);
@@ -262,11 +265,10 @@ namespace UnityEngine
 			return axis;
 		}
 
-		static void Push(Collider a, Collider b)
+		static void Push(Collider a, Collider b, Rigidbody body, Rigidbody other)
 		{
 			if (Gap(a, b) >= 0f)
 				return;
-			Rigidbody body = a.body, other = b.body;
 			float depth, side;
 			int axis = ContactAxis(a, b, body, out depth, out side);
 			if (axis < 0)
