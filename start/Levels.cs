@@ -424,7 +424,6 @@ public static class Levels
 		ui.headStartBtn = Button("HeadStart", running);
 		ui.headStartCost = Label("HeadStartCost", ui.headStartBtn.transform);
 		ui.headStartCount = Label("HeadStartCount", ui.headStartBtn.transform);
-		Button("Resume", root.transform);
 
 		Transform craft = (ui.craftUI = Obj("Craft", root.transform)).transform;
 		ui.collectables = Label("Coins", craft);
@@ -448,13 +447,14 @@ public static class Levels
 		Button("UnlockJellyCancel", ui.unlockJellyHelp.transform);
 
 		ui.pauseCountdown = Label("PauseCountdown", root.transform);
+		Button("Resume", ui.pauseCountdown.transform);
 		ui.pauseCountdown.gameObject.SetActive(false);
 		ui.videoAdsReward = Obj("VideoReward", root.transform);
 		Label("VideoRewardText", ui.videoAdsReward.transform);
 		ui.videoAdsRewardEffect = Obj("VideoRewardEffect", root.transform).AddComponent<ParticleSystem>();
 		ui.brosHelpAll = Hint("BrosHelpAll", root.transform, "Two jellies: tap each half of the screen");
-		ui.brosHelpFirst = Hint("BrosHelpFirst", root.transform, "Left half: left jelly");
-		ui.brosTap2Play = Hint("BrosTap2Play", root.transform, "Tap to play");
+		ui.brosHelpFirst = Hint("BrosHelpFirst", ui.brosHelpAll.transform, "Left half: left jelly");
+		ui.brosTap2Play = Hint("BrosTap2Play", ui.brosHelpAll.transform, "Tap to play");
 	}
 
 	static UILabel Label(string name, Transform parent, string text = "")

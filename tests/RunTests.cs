@@ -135,6 +135,7 @@ public class RunTests
 		using (var play = new Play())
 		{
 			play.Wait(5f);
+			Assert.Null(Host.Find("Resume"));
 			play.Tap();
 			play.Click("Pause");
 			Assert.Equal("3", play.Label("PauseCountdown"));
@@ -150,6 +151,7 @@ public class RunTests
 			Assert.Equal("1", play.Label("PauseCountdown"));
 			play.Wait(0.6f);
 			Assert.Null(Host.Find("PauseCountdown"));
+			Assert.Null(Host.Find("Resume"));
 			Assert.Equal(1f, Time.timeScale);
 
 			Program.Run("pause");
@@ -178,6 +180,8 @@ public class RunTests
 
 			play.Tap();
 			play.Wait(1f);
+			Assert.Null(Host.Find("BrosHelpFirst"));
+			Assert.Null(Host.Find("BrosTap2Play"));
 			Avatar[] bros = { Avatar.MainAvatar, null };
 			foreach (GameObject go in Host.objects)
 				if (go.GetComponent<Avatar>() != null && go.GetComponent<Avatar>().parent != null && go.GetComponent<Avatar>() != bros[0])

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -32,7 +34,9 @@ public class ServiceTests
 		using (var play = Play.Returning())
 		{
 			play.Wait(1f);
-			AndroidInAppPurchaseManager.instance.inventory.AddPurchase("jellyjump.removeads");
+			// Only the tests make the store answer paid: the SKU goes into the inventory's private set.
+			var bought = typeof(BillingInventory).GetField("bought", BindingFlags.Instance | BindingFlags.NonPublic);
+			((HashSet<string>)bought.GetValue(AndroidInAppPurchaseManager.instance.inventory)).Add("jellyjump.removeads");
 			play.Click("RestoreIAPs");
 
 			Assert.False(GameState.ads);

@@ -35,13 +35,6 @@ public class BillingInventory
 		Console.WriteLine("[billing] " + sku + (paid ? ": bought" : ": not bought"));
 		return paid;
 	}
-
-	// Only the tests mark a product as bought.
-	public void AddPurchase(string sku)
-	{
-		bought.Add(sku);
-		Console.WriteLine("[billing] " + sku + " marked as bought");
-	}
 }
 
 public class AndroidInAppPurchaseManager
