@@ -106,11 +106,11 @@ public class BackgroundGenerator : MonoBehaviour
         Vector3 vector = Vector3.zero;
         for (int l = 0; l < this.maxObjectsAhead; l++)
         {
+            int num = UnityEngine.Random.Range(0, this.prefabs.Length);
             if (l != 0)
             {
-                vector += Vector3.up * this.currentObjects[l - 1].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.currentObjects[l - 1].transform.localScale.y;
+                vector += Vector3.up * this.prefabs[num].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.prefabs[num].transform.localScale.y;
             }
-            int num = UnityEngine.Random.Range(0, this.prefabs.Length);
             this.currentObjects[l] = this.GetInstance(num);
             this.currentObjects[l].transform.localPosition = vector;
             float num2 = this.prefabs[num].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.prefabs[num].transform.localScale.y;

@@ -185,6 +185,8 @@ public class Generator : MonoBehaviour
 						availableSets.Add (set);
 					set.recycleCounter--;
 				}
+				if (availableSets.Count == 0)
+					availableSets.AddRange (level.sets);
 				level.currentSet = availableSets[UnityEngine.Random.Range (0, availableSets.Count)];
 				currentSet = level.currentSet;
 				currentSet.recycleCounter = currentSet.recycleIn;
@@ -283,7 +285,7 @@ public class Generator : MonoBehaviour
 					level.currentSet.spawnNumber = 0;
 					
 				}
-				else
+				else if (currentSet.spawnNumber > 0)
 				{
 					break;					
 				}

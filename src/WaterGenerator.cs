@@ -37,9 +37,9 @@ public class WaterGenerator : MonoBehaviour {
 		
 		for (int i = 0; i < maxObjectsAhead; i++)
 		{
-			if (i != 0)
-				nextPos += Vector3.forward*currentObjects[i-1].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z*currentObjects[i-1].transform.localScale.y;
 			GameObject pPrefab = prefabs[Random.Range(0,prefabs.Length)];
+			if (i != 0)
+				nextPos += Vector3.forward*pPrefab.GetComponent<MeshFilter>().sharedMesh.bounds.extents.z*pPrefab.transform.localScale.y;
 			currentObjects[i] = (Instantiate(pPrefab) as GameObject);
 			currentObjects[i].transform.parent = transform;
 			currentObjects[i].transform.localRotation = pPrefab.transform.rotation;

@@ -31,11 +31,38 @@ public class SceneryTests
 			Assert.NotEqual(0f, Host.Find("Surface").GetComponent<Renderer>().material.mainTextureOffset.y);
 		}
 	}
+
+	static float HalfHeight(GameObject piece)
+	{
+		return piece.GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * piece.transform.localScale.y;
+	}
+
+	[Fact]
+	public void TheFirstBackgroundPiecesAbutWhateverTheirHeights()
+	{
+		using (var play = new Play())
+		{
+			for (int launch = 0; launch < 3; launch++)
+			{
+				play.Relaunch();
+				GameObject[] pieces = Named("Rocks(Clone)").Concat(Named("Ice(Clone)")).Where(o => o.GetComponent<Renderer>().enabled).OrderBy(o => o.transform.position.y).ToArray();
+				Assert.Equal(4, pieces.Length);
+				for (int i = 1; i < pieces.Length; i++)
+					Assert.Equal(HalfHeight(pieces[i - 1]) + HalfHeight(pieces[i]), pieces[i].transform.position.y - pieces[i - 1].transform.position.y, 3);
+			}
+		}
+	}
 }
 
 public class GeneratorTests
 {
 	static Generator Generator { get { return Host.Find("Generator").GetComponent<Generator>(); } }
+
+	static GameObject Fetch(Move last, Generator.DifficultyLevel level)
+	{
+		MethodInfo fetch = typeof(Generator).GetMethod("FetchPrefab", BindingFlags.Instance | BindingFlags.NonPublic);
+		return (GameObject)fetch.Invoke(Generator, new object[] { last, level });
+	}
 
 	[Fact]
 	public void LevelsRunByPriorityAndHeadStartsSkipTheEasyOnes()
@@ -61,19 +88,37 @@ public class GeneratorTests
 		{
 			play.Wait(1f);
 			Generator.DifficultyLevel hard = Generator.difficulty[2];
-			MethodInfo fetch = typeof(Generator).GetMethod("FetchPrefab", BindingFlags.Instance | BindingFlags.NonPublic);
 			FieldInfo last = typeof(Generator).GetField("lastMovable", BindingFlags.Instance | BindingFlags.NonPublic);
 			var rotate = new GameObject("Rotate").AddComponent<Move>();
 
-			var picked = Enumerable.Range(0, 60).Select(i => ((GameObject)fetch.Invoke(Generator, new object[] { rotate, hard })).name).ToList();
+			var picked = Enumerable.Range(0, 60).Select(i => Fetch(rotate, hard).name).ToList();
 			Assert.Contains("Rotate", picked);
 
 			rotate.forbidden = new[] { "Rotate" };
 			last.SetValue(Generator, rotate);
-			picked = Enumerable.Range(0, 60).Select(i => ((GameObject)fetch.Invoke(Generator, new object[] { rotate, hard })).name).ToList();
+			picked = Enumerable.Range(0, 60).Select(i => Fetch(rotate, hard).name).ToList();
 			Assert.DoesNotContain("Rotate", picked);
 			Assert.Contains("SlideLeft", picked);
 			Assert.Contains("SlideRight", picked);
+
+			var sequence = new Generator.Set { name = "sequence", inSequence = true, prefabs = new[] { hard.sets[0].prefabs[0], hard.sets[0].prefabs[1] }, spawnNumber = 1 };
+			var level = new Generator.DifficultyLevel { sets = new[] { sequence, Generator.difficulty[0].sets[0] }, currentSet = sequence };
+			Assert.NotEqual("Rotate", Fetch(rotate, level).name);
+			Assert.Equal(0, sequence.spawnNumber);
+		}
+	}
+
+	[Fact]
+	public void WhenEverySetIsCoolingDownOneIsStillPicked()
+	{
+		using (var play = new Play())
+		{
+			play.Wait(1f);
+			Generator.DifficultyLevel medium = Generator.difficulty[1];
+			foreach (Generator.Set set in medium.sets)
+				set.recycleIn = 2;
+			for (int i = 0; i < 20; i++)
+				Assert.NotNull(Fetch(null, medium));
 		}
 	}
 }
