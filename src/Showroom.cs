@@ -102,7 +102,7 @@ public class Showroom : MonoBehaviour {
     /// that slot too.
     /// </summary>
     public static bool craftedSmth { get { return This.availableAvatars.Count > 1; } }
-    public static bool hasSmthToCraft { get { return This.availableAvatars.Count < Skins.count; } }
+    public static bool hasSmthToCraft { get { return This.availableAvatars.Count - (This.spawnedBroJelly ? 1 : 0) < Skins.count; } }
     public static bool canUnlockNow { get { return GameState.collectables >= GameState.This.jellyCost; } }
     /// <summary>
     /// selected indexes allSpawned, where the placeholder sits at availableAvatars.Count. Selecting
@@ -251,7 +251,7 @@ public class Showroom : MonoBehaviour {
             allSpawned.Add(a);
         if (availableOnly) return;
         // Only one placeholder is shown, and only while some skin is still unowned.
-        int hiddenCount = Skins.count > availableAvatars.Count ? 1 : 0;
+        int hiddenCount = Skins.count > availableAvatars.Count - (spawnedBroJelly ? 1 : 0) ? 1 : 0;
 
         Vector3 point = startPoint.position;
         point += Vector3.right * Skins.jellyOffset * (spawnedBroJelly ? availableAvatars.Count - 1 : availableAvatars.Count);

@@ -76,6 +76,27 @@ public class ShowroomTests
 	}
 
 	[Fact]
+	public void BesideTheBrosTheLastJellyCanStillBeUnlocked()
+	{
+		using (var play = Play.With(info => {
+			info.SetStrings("avlsk", new[] { "Jelly1", "Jelly2", "Jelly3" });
+			info.SetBool("jellybroslasttime", true);
+			info.SetInt("skin", 1);
+		}))
+		{
+			play.Wait(1f);
+			Assert.True(play.Shows("CanUnlock"));
+			play.TapOn(3 * Levels.Offset);
+			play.Wait(1f);
+			play.Click("Unlock");
+			play.Wait(6f);
+
+			Assert.Equal(new[] { "Jelly1", "Jelly2", "Jelly3", "Jelly4" }, play.Saved().GetStrings("avlsk"));
+			Assert.False(play.Shows("CanUnlock"));
+		}
+	}
+
+	[Fact]
 	public void NewJelliesComeFromTheLowestTierWithOneLeft()
 	{
 		using (var play = new Play())
