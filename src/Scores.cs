@@ -29,6 +29,7 @@ public class Scores :MonoBehaviour {
 	
 	public static void SetCount(int points) {
 		This.actualScore = 0;
+		This.label.text = 0.ToString();
 		This.CountImpl( points );
 	}
 	

@@ -99,6 +99,7 @@ public class StartPlatform : MonoBehaviour {
                 // Accumulated points are scored once the delay runs out, and then the platform
                 // disables.
                 Scores.Count(targetPoints);
+                targetPoints = 0;
                 Physics.gravity = restoreGravity;
                 enabled = false;
             }

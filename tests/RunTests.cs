@@ -120,12 +120,17 @@ public class RunTests
 		using (var play = Play.With(info => info.SetInt("highscore", 40)))
 		{
 			play.Wait(1f);
+			Host.Find("UI").GetComponent<IngameUI>().headStartWaitTime = 3f;
 			play.Tap();
 			play.Click("HeadStart");
 			play.Wait(2.2f);
 			Assert.Equal(0, Scores.current);
 			play.Wait(0.3f);
 			Assert.Equal(5, Scores.current);
+
+			play.Click("HeadStart");
+			play.Wait(3f);
+			Assert.Equal(10, Scores.current);
 		}
 	}
 
