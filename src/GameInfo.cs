@@ -75,8 +75,13 @@ public class GameInfo {
 			FileStream file = File.Open(Application.persistentDataPath + "/gameinfo.dat", FileMode.Open);
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new GameInfoBinder();
-			table = bf.Deserialize(file) as Hashtable;
-			file.Close();
+			try {
+				table = bf.Deserialize(file) as Hashtable;
+			} catch (SerializationException) {
+				// An unreadable save is left for the next Save to replace, and the game starts afresh.
+			} finally {
+				file.Close();
+			}
 		}
         #endif
 	}

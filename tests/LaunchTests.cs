@@ -1,6 +1,5 @@
 using System.Collections;
 using System.IO;
-using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
@@ -32,13 +31,16 @@ public class LaunchTests
 	[Fact]
 	public void ASaveHoldingAnotherTypeIsRefused()
 	{
-		using (var play = new Play())
-		{
-			var table = new Hashtable { { "clkt", 5 }, { "list", new System.Collections.Generic.List<int> { 1 } } };
-			using (FileStream file = File.Create(Path.Combine(play.folder, "gameinfo.dat")))
-				new BinaryFormatter().Serialize(file, table);
+		string folder = Directory.CreateTempSubdirectory("jelly-").FullName;
+		var table = new Hashtable { { "clkt", 5 }, { "list", new System.Collections.Generic.List<int> { 1 } } };
+		using (FileStream file = File.Create(Path.Combine(folder, "gameinfo.dat")))
+			new BinaryFormatter().Serialize(file, table);
 
-			Assert.Throws<SerializationException>(() => new GameInfo().Load());
+		using (var play = new Play(folder))
+		{
+			play.Wait(5f);
+			Assert.Equal("150", play.Label("Coins"));
+			Assert.Equal(150, play.Saved().GetInt("clkt"));
 		}
 	}
 
