@@ -63,8 +63,8 @@ using Random = UnityEngine.Random;
  
  public static void ShowVideoAd()
  {
-   Music.muteMusic = true;
    if (Heyzap.HZIncentivizedAd.IsAvailable()) {
+     Music.muteMusic = true;
      Heyzap.HZIncentivizedAd.Show();
    }
  }

@@ -52,7 +52,7 @@ public class Analytics {
 
         float version = -1;
         string os = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-        float.TryParse (os.Substring(0, 1), out version);
+        float.TryParse (os.Split('.')[0], out version);
         return version;
       }
     }

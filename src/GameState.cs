@@ -236,6 +236,7 @@ public class GameState : MonoBehaviour
 			GooglePlayManager.instance.ShowLeaderBoardById (gpLeaderboardName);
 		else
 		{
+			GooglePlayConnection.ActionConnectionResultReceived -= 	new Action<GooglePlayConnectionResult>(This.ActionConnectionResultReceived);
 			GooglePlayConnection.ActionConnectionResultReceived += 	new Action<GooglePlayConnectionResult>(This.ActionConnectionResultReceived);
 			GooglePlayConnection.instance.connect();
 		}
@@ -436,6 +437,6 @@ public class GameState : MonoBehaviour
 	public static bool firstTimeTryToCraft
 	{
 		get { return This.info.GetBool ("anlt_firsttimetrytocraft"); }
-		set { This.info.SetBool ("anlt_firsttimetrytocraft", true); }
+		set { This.info.SetBool ("anlt_firsttimetrytocraft", value); }
 	}
 }
