@@ -58,7 +58,7 @@ public class GameState : MonoBehaviour
 		}
 	}
 
-	IEnumerator GPSubmitAndShowLeaderaboad()
+	IEnumerator GPSubmitAndShowLeaderboard()
 	{
 		yield return new WaitForSeconds(0.5f);
 		GooglePlayManager.instance.SubmitScoreById (gpLeaderboardName, Scores.current);
@@ -74,7 +74,7 @@ public class GameState : MonoBehaviour
 		gameCenterAvailable = result.IsSuccess;
 		
 		if(gameCenterAvailable) {
-			StartCoroutine (GPSubmitAndShowLeaderaboad ());
+			StartCoroutine (GPSubmitAndShowLeaderboard ());
 		} else {		
 			AndroidMessage.Create("Error", "Log into Google Play  to see the leaderboard.");
 		}
@@ -105,9 +105,9 @@ public class GameState : MonoBehaviour
 		
 		string	lang = Application.systemLanguage.ToString();	
 		Localization.language = "English";
-		foreach (string knownLagn in Localization.knownLanguages)
+		foreach (string knownLanguage in Localization.knownLanguages)
 		{
-			if (lang == knownLagn)
+			if (lang == knownLanguage)
 			{
 				Localization.language = lang;
 				break;
@@ -126,7 +126,7 @@ public class GameState : MonoBehaviour
 		
 		if (firstTime)
 		{
-			This.StartCoroutine (WaitAndFirsInit (13.0f));
+			This.StartCoroutine (WaitAndFirstInit (13.0f));
 			if (isOldDevice)
 			{
 				This.StartCoroutine (WaitAndStartIndicator (12.0f));
@@ -236,8 +236,8 @@ public class GameState : MonoBehaviour
 			GooglePlayManager.instance.ShowLeaderBoardById (gpLeaderboardName);
 		else
 		{
-			GooglePlayConnection.ActionConnectionResultReceived -= 	new Action<GooglePlayConnectionResult>(This.ActionConnectionResultReceived);
-			GooglePlayConnection.ActionConnectionResultReceived += 	new Action<GooglePlayConnectionResult>(This.ActionConnectionResultReceived);
+			GooglePlayConnection.ActionConnectionResultReceived -= 	This.ActionConnectionResultReceived;
+			GooglePlayConnection.ActionConnectionResultReceived += 	This.ActionConnectionResultReceived;
 			GooglePlayConnection.instance.connect();
 		}
 	}
@@ -259,7 +259,7 @@ public class GameState : MonoBehaviour
 		yield return new WaitForSeconds(waitTime);
 	}
 	
-	static IEnumerator WaitAndFirsInit (float waitTime)
+	static IEnumerator WaitAndFirstInit (float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
 		ImmersiveMode.instance.EnableImmersiveMode();

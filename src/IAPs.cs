@@ -17,13 +17,13 @@ public class IAPs
 		AndroidInAppPurchaseManager.ActionBillingSetupFinished -= OnBillingConnected;
 		if (result.isSuccess) {				
 			AndroidInAppPurchaseManager.instance.retrieveProducDetails ();
-			AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetriveProductsFinised;
+			AndroidInAppPurchaseManager.ActionRetrieveProducsFinished += OnRetrieveProductsFinished;
 		}
 	} 	
 	
-	static void OnRetriveProductsFinised (BillingResult result)
+	static void OnRetrieveProductsFinished (BillingResult result)
 	{		
-		AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetriveProductsFinised;
+		AndroidInAppPurchaseManager.ActionRetrieveProducsFinished -= OnRetrieveProductsFinished;
 		if (result.isSuccess) {
 			if (AndroidInAppPurchaseManager.instance.inventory.IsProductPurchased (removeAds))
 			{
