@@ -28,7 +28,6 @@ public class AngularMove : Move
 
     private void Update()
     {
-        bool ok = true;
         if (Time.time < this.time)
             return;
         if (this.hasClosed && !IngameUI.isRunning)
@@ -38,10 +37,10 @@ public class AngularMove : Move
         float normalizedDistance = 1f - Mathf.Clamp01(Mathf.Abs(diff) / this.initialDistance);
 
         if (Mathf.Abs(diff) < this.doneAngle || (normalizedDistance > Mathf.Max(minNormalizedDoneDistance, this.normalizedDoneDistance) && allowNormalizedDoneDistance) || step < this.currentSpeed)
-            this.hasDone |= ok;
+            this.hasDone = true;
 
         if (step < this.currentSpeed)
-            this.hasClosed |= ok;
+            this.hasClosed = true;
 
         this.angles.z += Mathf.Sign(diff) * Mathf.Min(step, this.currentSpeed) * Time.deltaTime;
         if (normalizedDistance >= this.accelerationDistance)

@@ -474,28 +474,26 @@ public class Avatar : MonoBehaviour
 
     void JumpItself(float power)
     {
-        bool under = true;
-
         if (this.dead)
         {
             return;
         }
         this.hasContacts = false;
 
-        bool tmppp = false;
+        bool pointBelowPlatform = false;
         int topCount = 0;
         foreach (JellyMesh.ReferencePoint rp in this.mesh.ReferencePoints)
         {
             foreach (Move m in lastMoves)
             {
                 if (rp.Body3D.transform.position.y < m.transform.position.y)
-                    tmppp |= under;
+                    pointBelowPlatform = true;
                 if (rp.Body3D.transform.position.y > m.transform.position.y)
                     topCount += 1;
             }
         }
 
-        if (tmppp && topCount > 1)
+        if (pointBelowPlatform && topCount > 1)
         {
             jumpFromIterations--;
 
@@ -514,12 +512,12 @@ public class Avatar : MonoBehaviour
         foreach (JellyMesh.ReferencePoint rp in this.mesh.ReferencePoints)
             rp.Body3D.velocity = Vector3.zero;
 
-        Vector3 vector = Vector3.up;
-        vector.x = UnityEngine.Random.Range(-0.9f, 0.9f);
-        vector.z = UnityEngine.Random.Range(-0.9f, 0.9f);
-        vector.Normalize();
-        float num2 = Vector3.Dot(Vector3.up, vector);
-        mesh.CentralPoint.Body3D.velocity = ((vector * power) / num2);
+        Vector3 direction = Vector3.up;
+        direction.x = UnityEngine.Random.Range(-0.9f, 0.9f);
+        direction.z = UnityEngine.Random.Range(-0.9f, 0.9f);
+        direction.Normalize();
+        float upward = Vector3.Dot(Vector3.up, direction);
+        mesh.CentralPoint.Body3D.velocity = ((direction * power) / upward);
 
         if (jumpSounds.Length > 0)
         {

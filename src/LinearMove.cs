@@ -49,8 +49,6 @@ public class LinearMove : Move {
 	
 	void FixedUpdate () {
 		
-		bool on = true;
-		
 		if (Time.time < time) {
 			return;
 		}
@@ -73,13 +71,13 @@ public class LinearMove : Move {
 
         if (currentMagnitude < doneDistane || magnitudePerDeltaTime < currentSpeed || normalized > Mathf.Max(minNormalizedDoneDistance, normalizedDoneDistance) && allowNormalizedDoneDistance) {
 			if (moveUpDistance < 0) {
-				hasDone |= on;
+				hasDone = true;
 				allowSplash = true;
 			}
 		}
 	
 	    if (magnitudePerDeltaTime < currentSpeed) {
-			hasClosed |= on;
+			hasClosed = true;
 		}
 
         rigidbody.velocity = currentVelocity * Mathf.Min(magnitudePerDeltaTime, currentSpeed);
