@@ -115,13 +115,13 @@ public class Avatar : MonoBehaviour
             if (bro1 != null)
             {
                 bro1.ResetMain();
-                bro1.Kill2();
+                bro1.PushAway();
             }
 
             if (bro2 != null)
             {
                 bro2.ResetMain();
-                bro2.Kill2();
+                bro2.PushAway();
             }
 
             GetComponent<ParticleSystem>().Play();
@@ -138,13 +138,13 @@ public class Avatar : MonoBehaviour
             if (bro1 != null)
             {
                 bro1.ResetMain();
-                bro1.Kill2();
+                bro1.PushAway();
             }
 
             if (bro2 != null)
             {
                 bro2.ResetMain();
-                bro2.Kill2();
+                bro2.PushAway();
             }
 
             if (GameState.inMenu)
@@ -350,7 +350,7 @@ public class Avatar : MonoBehaviour
         }
     }
 
-    void Kill3()
+    void HopAway()
     {
         if (jellyBros)
         {
@@ -368,7 +368,7 @@ public class Avatar : MonoBehaviour
         mesh.CentralPoint.Body3D.velocity = ((Vector3.forward + Vector3.up * 2).normalized * strength * 0.3f);
     }
 
-    public void Kill2()
+    public void PushAway()
     {
         if (jellyBros)
         {
@@ -433,8 +433,8 @@ public class Avatar : MonoBehaviour
         onDeath();
 
         Music.PlayAvatarJump(child.deathSounds, 0.9f, 1.1f, false);
-        bro1.Kill2();
-        bro2.Kill2();
+        bro1.PushAway();
+        bro2.PushAway();
     }
 
     void Jump(bool fromShowRoom = false)

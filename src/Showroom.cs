@@ -492,13 +492,13 @@ public class Showroom : MonoBehaviour {
             if (i == selected)
                 continue;
 
-            // Avatars more than two slots away are destroyed outright, and nearer ones play Kill2.
-            // With selected 4, slots 2, 3, 5 and 6 play Kill2.
+            // Avatars more than two slots away are destroyed outright, and nearer ones are pushed away.
+            // With selected 4, slots 2, 3, 5 and 6 are pushed away.
             if (selected > i && selected - i > 2 ||
                 selected < i && i - selected > 2)
                 Destroy(availableAvatars[i]);
             else if (availableAvatars[i] != null)
-                availableAvatars[i].GetComponent<Avatar>().Kill2();
+                availableAvatars[i].GetComponent<Avatar>().PushAway();
         }
 
         if (spawnedHidden.Count != 0)
