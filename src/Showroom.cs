@@ -312,9 +312,9 @@ public class Showroom : MonoBehaviour {
         {
             index = This.availableSkins[UnityEngine.Random.Range(0, This.availableSkins.Count)];
         }
-        var temp = Skins.Get(index);
-        temp.transform.localScale = new Vector3(scale, scale, scale);
-        var jelly = Instantiate(temp, point, temp.transform.rotation) as GameObject;
+        var prefab = Skins.Get(index);
+        prefab.transform.localScale = new Vector3(scale, scale, scale);
+        var jelly = Instantiate(prefab, point, prefab.transform.rotation) as GameObject;
         jelly.GetComponent<Avatar>().MarkMain(false);
         jelly.SetActive(true);
         return jelly;
@@ -328,11 +328,11 @@ public class Showroom : MonoBehaviour {
     {
         bool hasNoSkins = true;
 
-        string[] ss = GameState.availableSkins;
-        if (ss != null)
+        string[] savedSkins = GameState.availableSkins;
+        if (savedSkins != null)
         {
-            availableSkins = new List<int>(ss.Length);
-            foreach (var s in ss)
+            availableSkins = new List<int>(savedSkins.Length);
+            foreach (var s in savedSkins)
             {
                 int found = Skins.NameToIndex(s);
                 if (found >= 0)
@@ -346,8 +346,8 @@ public class Showroom : MonoBehaviour {
                 Vector3 point = startPoint.position;
                 point -= Vector3.right * Skins.jellyOffset;
 
-                var unknown = Instantiate(Skins.This.jellyBro, point + Vector3.up * Skins.This.jellyHeight, hiddenAvatar.transform.rotation) as GameObject;
-                availableAvatars.Insert(0, unknown);
+                var bro = Instantiate(Skins.This.jellyBro, point + Vector3.up * Skins.This.jellyHeight, hiddenAvatar.transform.rotation) as GameObject;
+                availableAvatars.Insert(0, bro);
                 spawnedBroJelly = true;
 
                 point = startPoint.position;
@@ -368,9 +368,9 @@ public class Showroom : MonoBehaviour {
                     // the indices aligned, and current starts at 1 for the bro slot.
                     if (GameState.inMenu || current == selected)
                     {
-                        var temp = Skins.Get(skin);
-                        temp.transform.localScale = Vector3.one;
-                        var jelly = Instantiate(temp, point, Skins.Get(skin).transform.rotation) as GameObject;
+                        var prefab = Skins.Get(skin);
+                        prefab.transform.localScale = Vector3.one;
+                        var jelly = Instantiate(prefab, point, prefab.transform.rotation) as GameObject;
                         jelly.GetComponent<Avatar>().ResetMain();
                         jelly.SetActive(true);
                         availableAvatars.Add(jelly);
@@ -550,14 +550,13 @@ public class Showroom : MonoBehaviour {
     /// </summary>
     void ChangeSelected(int newSelected)
     {
-        var prevSelected = selected;
-        bool dragging = prevSelected != newSelected;
-        if (!dragging) return;
+        bool changed = selected != newSelected;
+        if (!changed) return;
         if (selected < availableAvatars.Count)
             availableAvatars[selected].GetComponent<Avatar>().ResetMain();
         selected = newSelected;
         if (selected < availableAvatars.Count)
-            availableAvatars[selected].GetComponent<Avatar>().MarkMain(dragging);
+            availableAvatars[selected].GetComponent<Avatar>().MarkMain(changed);
 
         IngameUI.OnSelectAvatar();
     }
@@ -593,7 +592,6 @@ public class Showroom : MonoBehaviour {
         delta.z = 0;
         delta.y = 0;
 
-        float drag = transform.position.x - posWhenDragStarted.x;
         Vector3 draggedPos = transform.position;
         // A flick under 0.3 s extrapolates by one second of velocity. Moving 1 unit in 0.2 s aims
         // 5 units further.
@@ -602,15 +600,14 @@ public class Showroom : MonoBehaviour {
             draggedPos += delta / (Time.time - timeWhenDragStarted);
         }
 
-        int suggestedPosition = selected;
-        float maxDist = Single.MaxValue;
-        suggestedPosition = -1;
+        int suggestedPosition = -1;
+        float nearestDist = Single.MaxValue;
         for (int i = 0; i < allSpawned.Count; i++)
         {
             float dist = Mathf.Abs(draggedPos.x - allSpawned[i].transform.position.x);
-            if (dist < maxDist)
+            if (dist < nearestDist)
             {
-                maxDist = dist;
+                nearestDist = dist;
                 suggestedPosition = i;
             }
         }
