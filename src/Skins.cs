@@ -57,48 +57,47 @@ public class Skins : MonoBehaviour {
 
         for (int i = 0; i < firstUpTo; ++i)
         {
-            // true means the skin is not owned.
-            bool contains = true;
+            bool notOwned = true;
             foreach (var owned in alreadyOwned)
             {
                 if(owned == i)
                 {
-                    contains = false;
+                    notOwned = false;
                     break;
                 }
             }
-            if(contains)
+            if(notOwned)
                 firstStage.Add(jelly[i]);
         }
 
 
         for (int i = firstUpTo; i < secondUpTo; ++i)
         {
-            bool contains = true;
+            bool notOwned = true;
             foreach (var owned in alreadyOwned)
             {
                 if (owned == i)
                 {
-                    contains = false;
+                    notOwned = false;
                     break;
                 }
             }
-            if (contains)
+            if (notOwned)
                 secondStage.Add(jelly[i]);
         }
 
         for (int i = secondUpTo; i < jelly.Length; ++i)
         {
-            bool contains = true;
+            bool notOwned = true;
             foreach (var owned in alreadyOwned)
             {
                 if (owned == i)
                 {
-                    contains = false;
+                    notOwned = false;
                     break;
                 }
             }
-            if (contains)
+            if (notOwned)
                 thirdStage.Add(jelly[i]);
         }
 
