@@ -340,8 +340,7 @@ public class Generator : MonoBehaviour
 		{				        
 			foreach (GameObject p in generated)
 			{
-				Component[] o2 = p.GetComponentsInChildren (typeof (Move));
-				foreach (Move o in o2)
+				foreach (Move o in p.GetComponentsInChildren<Move> ())
 				{
 					if (Avatar.Position.y + Avatar.Height*0.5f > o.transform.position.y)
 					{
@@ -391,7 +390,7 @@ public class Generator : MonoBehaviour
 			float doneDistance = UnityEngine.Random.Range (currentLevel.currentSet.minDoneDistance, currentLevel.currentSet.maxDoneDistance);
 								
 			Move mainMovable = null;
-			Component[] childMovables = lastObject.GetComponentsInChildren (typeof (Move));			
+			Move[] childMovables = lastObject.GetComponentsInChildren<Move> ();			
 			foreach (Move movable in childMovables)
 			{
 				movable.delay = lastMovable == null ? 0f : lastMovable.delayToNext;

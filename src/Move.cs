@@ -51,13 +51,13 @@ public class Move : MonoBehaviour {
 			return null;
 		}
 		
-		Move move = (Move)inGO.GetComponentInChildren(typeof(Move));
+		Move move = inGO.GetComponentInChildren<Move>();
 		
 		if (move == null) {
 			GameObject cgo = inGO;
 			while(cgo.transform.parent != null) {
 				cgo = cgo.transform.parent.gameObject;
-				move = (Move)cgo.GetComponent(typeof(Move));
+				move = cgo.GetComponent<Move>();
 				if (move != null) {
 					break;
 				}

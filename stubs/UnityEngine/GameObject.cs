@@ -59,14 +59,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c) && !c.destroyed)
-					return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			var found = new List<T>();
@@ -82,27 +74,12 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			Component[] all = GetComponentsInChildren(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			var found = new List<T>();
 			foreach (Component c in Engine.Tree(this, false))
 				if (c is T t)
 					found.Add(t);
-			return found.ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			var found = new List<Component>();
-			foreach (Component c in Engine.Tree(this, false))
-				if (type.IsInstanceOfType(c))
-					found.Add(c);
 			return found.ToArray();
 		}
 
