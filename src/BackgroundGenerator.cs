@@ -22,51 +22,40 @@ public class BackgroundGenerator : MonoBehaviour
 
     private GameObject GetInstance(int index)
     {
-        GameObject[] array = this.pool[index];
-        GameObject[] array2 = array;
-        int i = 0;
-        while (i < array2.Length)
+        foreach (GameObject pooled in this.pool[index])
         {
-            GameObject gameObject = array2[i];
-            if (!gameObject.GetComponentInChildren<Renderer>().enabled)
+            if (!pooled.GetComponentInChildren<Renderer>().enabled)
             {
-                Renderer[] componentsInChildren = gameObject.GetComponentsInChildren<Renderer>();
-                Renderer[] array3 = componentsInChildren;
-                for (int j = 0; j < array3.Length; j++)
+                foreach (Renderer renderer in pooled.GetComponentsInChildren<Renderer>())
                 {
-                    Renderer renderer = array3[j];
                     renderer.enabled = true;
                     if (renderer.gameObject.tag == "Snow")
                     {
                         renderer.material.color = Showroom.snow;
                     }
                 }
-                return gameObject;
+                return pooled;
             }
-            i++;
         }
         Debug.LogError("nope, nope, nope, nope");
-        GameObject gameObject2 = UnityEngine.Object.Instantiate(this.prefabs[index]) as GameObject;
-        gameObject2.transform.parent = base.transform;
-        gameObject2.transform.localRotation = this.prefabs[index].transform.rotation;
-        this.ApplyScale(gameObject2);
-        foreach (Renderer renderer2 in gameObject2.GetComponentsInChildren<Renderer>())
+        GameObject created = Instantiate(this.prefabs[index]) as GameObject;
+        created.transform.parent = base.transform;
+        created.transform.localRotation = this.prefabs[index].transform.rotation;
+        this.ApplyScale(created);
+        foreach (Renderer renderer in created.GetComponentsInChildren<Renderer>())
         {
-            if (renderer2.gameObject.tag == "Snow")
+            if (renderer.gameObject.tag == "Snow")
             {
-                renderer2.material.color = Showroom.snow;
+                renderer.material.color = Showroom.snow;
             }
         }
-        return gameObject2;
+        return created;
     }
 
     private void MarkDeleted(GameObject obj)
     {
-        Renderer[] componentsInChildren = obj.GetComponentsInChildren<Renderer>();
-        Renderer[] array = componentsInChildren;
-        for (int i = 0; i < array.Length; i++)
+        foreach (Renderer renderer in obj.GetComponentsInChildren<Renderer>())
         {
-            Renderer renderer = array[i];
             renderer.enabled = false;
         }
     }
@@ -81,40 +70,35 @@ public class BackgroundGenerator : MonoBehaviour
         {
             this.randScale = 1f;
         }
-        GameObject[] array = this.prefabs;
-        for (int i = 0; i < array.Length; i++)
+        foreach (GameObject prefab in this.prefabs)
         {
-            GameObject gameObject = array[i];
-            GameObject[] array2 = new GameObject[this.maxObjectsAhead * 2];
+            GameObject[] instances = new GameObject[this.maxObjectsAhead * 2];
             for (int j = 0; j < this.maxObjectsAhead * 2; j++)
             {
-                array2[j] = (UnityEngine.Object.Instantiate(gameObject) as GameObject);
-                array2[j].transform.parent = base.transform;
-                array2[j].transform.localRotation = gameObject.transform.rotation;
-                this.ApplyScale(array2[j]);
-                Renderer[] componentsInChildren = array2[j].GetComponentsInChildren<Renderer>();
-                Renderer[] array3 = componentsInChildren;
-                for (int k = 0; k < array3.Length; k++)
+                instances[j] = Instantiate(prefab) as GameObject;
+                instances[j].transform.parent = base.transform;
+                instances[j].transform.localRotation = prefab.transform.rotation;
+                this.ApplyScale(instances[j]);
+                foreach (Renderer renderer in instances[j].GetComponentsInChildren<Renderer>())
                 {
-                    Renderer renderer = array3[k];
                     renderer.enabled = false;
                 }
             }
-            this.pool.Add(array2);
+            this.pool.Add(instances);
         }
         this.currentObjects = new GameObject[this.maxObjectsAhead];
-        Vector3 vector = Vector3.zero;
-        for (int l = 0; l < this.maxObjectsAhead; l++)
+        Vector3 position = Vector3.zero;
+        for (int i = 0; i < this.maxObjectsAhead; i++)
         {
-            int num = UnityEngine.Random.Range(0, this.prefabs.Length);
-            if (l != 0)
+            int prefabIndex = UnityEngine.Random.Range(0, this.prefabs.Length);
+            if (i != 0)
             {
-                vector += Vector3.up * this.prefabs[num].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.prefabs[num].transform.localScale.y;
+                position += Vector3.up * this.prefabs[prefabIndex].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.prefabs[prefabIndex].transform.localScale.y;
             }
-            this.currentObjects[l] = this.GetInstance(num);
-            this.currentObjects[l].transform.localPosition = vector;
-            float num2 = this.prefabs[num].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.prefabs[num].transform.localScale.y;
-            vector += Vector3.up * num2;
+            this.currentObjects[i] = this.GetInstance(prefabIndex);
+            this.currentObjects[i].transform.localPosition = position;
+            float halfHeight = this.prefabs[prefabIndex].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.prefabs[prefabIndex].transform.localScale.y;
+            position += Vector3.up * halfHeight;
         }
     }
 
@@ -128,13 +112,12 @@ public class BackgroundGenerator : MonoBehaviour
             {
                 this.currentObjects[i] = this.currentObjects[i + 1];
             }
-            int num = UnityEngine.Random.Range(0, this.prefabs.Length);
-            float num2 = this.currentObjects[this.maxObjectsAhead - 2].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.currentObjects[this.maxObjectsAhead - 2].transform.localScale.y;
-            num2 += this.prefabs[num].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.prefabs[num].transform.localScale.y;
-            Vector3 localPosition = this.currentObjects[this.maxObjectsAhead - 2].transform.localPosition;
-            Vector3 localPosition2 = localPosition + Vector3.up * num2;
-            this.currentObjects[this.maxObjectsAhead - 1] = this.GetInstance(num);
-            this.currentObjects[this.maxObjectsAhead - 1].transform.localPosition = localPosition2;
+            int prefabIndex = UnityEngine.Random.Range(0, this.prefabs.Length);
+            float distance = this.currentObjects[this.maxObjectsAhead - 2].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.currentObjects[this.maxObjectsAhead - 2].transform.localScale.y;
+            distance += this.prefabs[prefabIndex].GetComponent<MeshFilter>().sharedMesh.bounds.extents.z * this.prefabs[prefabIndex].transform.localScale.y;
+            Vector3 lastPosition = this.currentObjects[this.maxObjectsAhead - 2].transform.localPosition;
+            this.currentObjects[this.maxObjectsAhead - 1] = this.GetInstance(prefabIndex);
+            this.currentObjects[this.maxObjectsAhead - 1].transform.localPosition = lastPosition + Vector3.up * distance;
         }
     }
 }
