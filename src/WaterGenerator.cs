@@ -48,7 +48,6 @@ public class WaterGenerator : MonoBehaviour {
 			// Scaled half-length along z, the z extent times localScale.y, the same measure Update
 			// uses.
 			float aDist = pPrefab.GetComponent<MeshFilter>().sharedMesh.bounds.extents.z*pPrefab.transform.localScale.y;
-			aDist = aDist;
 			nextPos += Vector3.forward*aDist;
 		}
 	}
@@ -103,7 +102,6 @@ public class WaterGenerator : MonoBehaviour {
 			// 3 put the centres 8 apart, so the meshes abut.
 			aDist += pPrefab.GetComponent<MeshFilter>().sharedMesh.bounds.extents.z*pPrefab.transform.localScale.y;
 			
-			aDist = aDist;
 			// Local position, because every segment is parented to this transform.
 			Vector3 aLastPos = currentObjects[maxObjectsAhead-2].transform.localPosition;
 			Vector3 aPos = aLastPos + Vector3.forward*aDist;
