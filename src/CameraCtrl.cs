@@ -118,21 +118,21 @@ public class CameraCtrl : MonoBehaviour
         }
         if (headStart)
         {
-            float y = Avatar.LocalPosition.y;
-            this.target.y = Mathf.Max(this.maxHeight, y);
+            float avatarY = Avatar.LocalPosition.y;
+            this.target.y = Mathf.Max(this.maxHeight, avatarY);
             transform.localPosition = Vector3.Lerp(transform.localPosition, this.target, this.headUpBlendSpeed * Time.deltaTime);
         }
         else
         {
-            float y2 = Avatar.LocalPosition.y;
-            Vector3 vector = this.target;
-            if (this.target.y - y2 > this.maxOffsetFromAvatar)
+            float avatarY = Avatar.LocalPosition.y;
+            Vector3 goal = this.target;
+            if (this.target.y - avatarY > this.maxOffsetFromAvatar)
             {
-                vector.y = Avatar.LocalPosition.y + this.maxOffsetFromAvatar;
+                goal.y = Avatar.LocalPosition.y + this.maxOffsetFromAvatar;
             }
-            vector.y += this.offset;
-            vector.y = Mathf.Max(this.maxHeight, vector.y);
-            transform.localPosition = Vector3.Lerp(transform.localPosition, vector, this.blendSpeed * Time.deltaTime);
+            goal.y += this.offset;
+            goal.y = Mathf.Max(this.maxHeight, goal.y);
+            transform.localPosition = Vector3.Lerp(transform.localPosition, goal, this.blendSpeed * Time.deltaTime);
             this.maxHeight = Mathf.Max(this.maxHeight, transform.localPosition.y);
         }
         Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, this.targetFov, 5f * Time.deltaTime);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class IngameUI : MonoBehaviour
 {
@@ -261,7 +262,7 @@ public class IngameUI : MonoBehaviour
         }
     }
 
-    private static System.Collections.IEnumerator DismissVideoAdsReward(float delay)
+    private static IEnumerator DismissVideoAdsReward(float delay)
     {
         yield return new WaitForSeconds(delay);
         iTween.ScaleTo(This.videoAdsReward, iTween.Hash(
@@ -388,7 +389,7 @@ public class IngameUI : MonoBehaviour
                 }
                 GameState.playedThisLevel = 0;
 
-                System.Collections.Generic.List<int> availableLevels = new System.Collections.Generic.List<int>(Application.levelCount - 1);
+                List<int> availableLevels = new List<int>(Application.levelCount - 1);
                 for (int i = 0; i < Application.levelCount; ++i)
                 {
                     bool good = true;
@@ -524,7 +525,7 @@ public class IngameUI : MonoBehaviour
         lastCanPlay = Showroom.canPlay;
     }
 
-    private System.Collections.IEnumerator ShowBrosTips(float delay)
+    private IEnumerator ShowBrosTips(float delay)
     {
         yield return new WaitForSeconds(delay);
         brosTap2Play.SetActive(true);
@@ -532,7 +533,7 @@ public class IngameUI : MonoBehaviour
         SetFadeIn(brosTap2Play.GetComponentsInChildren<UIWidget>(), fadeOutTime);
     }
 
-    private System.Collections.IEnumerator SaveBrosTutorComplete(float delay)
+    private IEnumerator SaveBrosTutorComplete(float delay)
     {
         yield return new WaitForSeconds(delay);
         GameState.jellyBroTutor = true;
@@ -876,7 +877,7 @@ public class IngameUI : MonoBehaviour
                 tex.depth = depth++;
             }
             iTween.RotateTo(shareBtn, initialShareRotation, 0.1f);
-            iTween.ScaleTo(shareBtn, new Vector3(1f, 1f, 1f), 0.1f);
+            iTween.ScaleTo(shareBtn, Vector3.one, 0.1f);
             iTween.MoveTo(shareBtn, initialPosition, 0.1f);
         }
         else

@@ -74,7 +74,7 @@ public class StartPlatform : MonoBehaviour {
         This.targetPoints += This.points;
         This.count++;
         // Gravity is zero during the rise and is restored when it ends.
-        Physics.gravity = new Vector3(0, -0, 0);
+        Physics.gravity = Vector3.zero;
     }
     
     // Update is called once per frame
